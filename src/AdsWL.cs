@@ -8,7 +8,7 @@ using System.Xml;
 
 public class AdsWL
 {
-    public const string Server = "http://game.promo.example/promo/PromoWL";
+    public static string Server = "http://game.promo.example/promo/PromoWL";
     public static bool bTest = false;
     public static string session = null;
 

@@ -1,0 +1,6 @@
+public enum GameState { MENU, STORE, GAMEPLAY, PAUSE, QGAMEOVER, EXIT }
+
+public class GameR
+{
+    public static GameState gameState = GameState.MENU;
+}
