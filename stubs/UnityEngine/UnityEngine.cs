@@ -46,7 +46,7 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage { Chinese, English }
+    public enum SystemLanguage { English }
 
     public class Application
     {
