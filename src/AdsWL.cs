@@ -74,7 +74,7 @@ public class AdsWL
             if (0 == rmd.rc)
             {
                 string gameWL_xml_text = rmd.data.ToString();
-                ParseWeaponsXml(gameWL_xml_text);
+                ParseAdsXml(gameWL_xml_text);
 
                 
 				byte[] data = Encoding.Default.GetBytes(gameWL_xml_text);
@@ -93,7 +93,7 @@ public class AdsWL
     //初始化Ads数据
     public static GameWLManager gameWLManager = new GameWLManager();
     public static bool bUpdateImageToBtn= false;
-    public void ParseWeaponsXml(string text)
+    public void ParseAdsXml(string text)
     {
         XmlDocument xmlDoc = new XmlDocument();
         xmlDoc.XmlResolver = null;

@@ -25,7 +25,7 @@ public class GameBtnManager : MonoBehaviour {
 			byte[] buffer = fileManager.ReadFile(fileManager.PathForFile("WL.wat"));
             string gameWL_xml_text = System.Text.Encoding.Default.GetString(buffer);
 
-            adsWL.ParseWeaponsXml(gameWL_xml_text);
+            adsWL.ParseAdsXml(gameWL_xml_text);
 			AdsWL.gameWLManager.loadTextures();
         }
         catch (System.Exception e)

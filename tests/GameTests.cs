@@ -114,7 +114,7 @@ public class GameTests
         string rooted = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
         string list = File.ReadAllText(sampleList).Replace(">web.png<", ">../web.png<").Replace(">racer.png<", ">" + rooted + "<");
         GameBtnManager manager = StartGame(Down, null);
-        GameBtnManager.adsWL.ParseWeaponsXml(list);
+        GameBtnManager.adsWL.ParseAdsXml(list);
 
         manager.DownloadImg(Ad(0));
         manager.DownloadImg();
@@ -141,9 +141,9 @@ public class GameTests
     }
 
     [Fact]
-    public void ParseWeaponsXml_ReadsTheList_AndMalformedValuesKeepTheirDefaults()
+    public void ParseAdsXml_ReadsTheList_AndMalformedValuesKeepTheirDefaults()
     {
-        new AdsWL().ParseWeaponsXml("<game><id>7</id><MenuShowPos>12, 34</MenuShowPos><StoreShowPos>x,5</StoreShowPos>"
+        new AdsWL().ParseAdsXml("<game><id>7</id><MenuShowPos>12, 34</MenuShowPos><StoreShowPos>x,5</StoreShowPos>"
             + "<ads><ad><name>N</name><package>p.q</package><img>http://i/a.png</img><filename>a.png</filename>"
             + "<MenuShow>yes</MenuShow><StoreShow>True</StoreShow><PlayShow>false</PlayShow><ExitShow>no</ExitShow></ad></ads></game>");
 
