@@ -13,7 +13,7 @@ public class AdsWL
     public static string session = null;
 
     public static int ret = -1;
-    private void Reset2()
+    private void Reset()
     {
         ret = -1;
     }
@@ -36,7 +36,7 @@ public class AdsWL
     }
     public IEnumerator getAds()
     {
-        Reset2();
+        Reset();
         Hashtable data = new Hashtable();
         data["ServerVersion"] = "1";
         data["AppVersion"] = "1";
