@@ -13,8 +13,8 @@ public class GameBtnManager : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-		xScale = (float)Screen.width / 800.0f;
-		yScale = (float)Screen.height / 480.0f;
+		xScale = Screen.width / 800.0f;
+		yScale = Screen.height / 480.0f;
 		yScale = xScale;
 
         gameBtnManager = this;
