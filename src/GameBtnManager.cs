@@ -111,7 +111,6 @@ public class GameBtnManager : MonoBehaviour {
     }
     void ShowAdsBtn(GameWL gamewl)
     {
-		FileManager fileManager=new FileManager();
         Texture2D texture;
         if (gamewl.texture == null)
         {
